@@ -1,0 +1,73 @@
+using ModApplyToggle;
+using PPD;
+using TMPro;
+using UnityEngine;
+using Xunit;
+
+namespace ModShowThemeList.Tests
+{
+    [Collection("Plugin")]
+    public class ShowListButtonTests
+    {
+        readonly PluginFixture fixture;
+
+        public ShowListButtonTests(PluginFixture fixture)
+        {
+            this.fixture = fixture;
+        }
+
+        static Transform Title => GameObject.Find("00_").transform.Find("ThemeBoardUI/Back/Title");
+
+        static GameObject ResetButton => GameObject.Find("00_").transform.Find("ThemeBoardUI/Back/Common_Button_Reset Variant").gameObject;
+
+        static void Open() => Object.FindObjectsOfType<GenerateImageComponent>()[0].OnOpen();
+
+        [Fact]
+        public void OnOpenShowsOneShowListButtonWhileModApplyIsOn()
+        {
+            GameScene.Load("Apple", "Banana", "Cherry");
+            ToggleUI.isApply = true;
+            Open();
+
+            var button = (RectTransform)Title.Find("Mod_ShowList_Button");
+            Assert.True(button.gameObject.activeInHierarchy);
+            Assert.Equal("ShowList", button.Find("Text").GetComponent<TMP_Text>().text);
+            Assert.Equal(new Vector2(200, 100), button.sizeDelta);
+            Assert.Equal(new Vector2(0.5f, 0), button.pivot);
+            Assert.Equal(new Vector3(0, 150, 0), button.localPosition);
+
+            Open();
+            Assert.Equal(1, Title.childCount);
+            Assert.Same(button, Title.GetChild(0));
+
+            ToggleUI.isApply = false;
+            Open();
+            Assert.False(button.gameObject.active);
+        }
+
+        [Fact]
+        public void OnOpenWithoutTitleOrBaseButton()
+        {
+            ToggleUI.isApply = true;
+            GameScene.Load("Apple");
+            Object.Destroy(Title.gameObject);
+            Assert.Contains("No titleObj", fixture.LogOf(Open));
+            Assert.DoesNotContain(Resources.FindObjectsOfTypeAll<GameObject>(), g => g.name == "Mod_ShowList_Button");
+            GameScene.Load("Apple");
+            Open();
+            Assert.True(Title.Find("Mod_ShowList_Button").gameObject.activeInHierarchy);
+
+            GameScene.Load("Apple");
+            Object.Destroy(ResetButton);
+            string log = fixture.LogOf(Open);
+            Assert.Contains("Checked All objects, No AddButton", log);
+            Assert.Contains("No AddButtonObj", log);
+            Assert.Equal(0, Title.childCount);
+
+            GameScene.Load("Apple");
+            ResetButton.SetActive(false);
+            Open();
+            Assert.True(Title.Find("Mod_ShowList_Button").gameObject.activeInHierarchy);
+        }
+    }
+}
