@@ -16,11 +16,11 @@ namespace ModShowThemeList.Tests
             this.fixture = fixture;
         }
 
-        static Transform Title => GameObject.Find("00_").transform.Find("ThemeBoardUI/Back/Title");
+        internal static Transform Title => GameObject.Find("00_").transform.Find("ThemeBoardUI/Back/Title");
 
         static GameObject ResetButton => GameObject.Find("00_").transform.Find("ThemeBoardUI/Back/Common_Button_Reset Variant").gameObject;
 
-        static void Open() => Object.FindObjectsOfType<GenerateImageComponent>()[0].OnOpen();
+        internal static void Open() => Object.FindObjectsOfType<GenerateImageComponent>()[0].OnOpen();
 
         [Fact]
         public void OnOpenShowsOneShowListButtonWhileModApplyIsOn()
