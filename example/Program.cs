@@ -33,8 +33,9 @@ showList.GetComponent<PPButton>().onClick.Invoke();
 GameObject wordList = GameObject.Find("Canvas_Overlay").transform.Find("WordListTr").gameObject;
 CopyAndCreateButton.LogGameObjectHierarchy(wordList);
 
-wordList.transform.Find("Mod_Back_Button").GetComponent<PPButton>().onClick.Invoke();
-Console.WriteLine($"List shown: {wordList.activeInHierarchy}, Back shown: {wordList.transform.Find("Mod_Back_Button").gameObject.active}, ShowList shown: {showList.activeInHierarchy}");
+GameObject back = wordList.transform.Find("Mod_Back_Button").gameObject;
+back.GetComponent<PPButton>().onClick.Invoke();
+Console.WriteLine($"List shown: {wordList.activeInHierarchy}, Back shown: {back.active}, ShowList shown: {showList.activeInHierarchy}");
 
 ToggleUI.isApply = false;
 screen.OnOpen();

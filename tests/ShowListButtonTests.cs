@@ -22,16 +22,22 @@ namespace ModShowThemeList.Tests
 
         internal static void Open() => Object.FindObjectsOfType<GenerateImageComponent>()[0].OnOpen();
 
-        [Fact]
-        public void OnOpenShowsOneShowListButtonWhileModApplyIsOn()
+        internal static GameObject OpenWithShowList()
         {
             GameScene.Load("Apple", "Banana", "Cherry");
             ToggleUI.isApply = true;
             Open();
+            return Title.Find("Mod_ShowList_Button").gameObject;
+        }
 
-            var button = (RectTransform)Title.Find("Mod_ShowList_Button");
+        internal static string Label(Transform entry) => entry.Find("Text").GetComponent<TMP_Text>().text;
+
+        [Fact]
+        public void OnOpenShowsOneShowListButtonWhileModApplyIsOn()
+        {
+            var button = (RectTransform)OpenWithShowList().transform;
             Assert.True(button.gameObject.activeInHierarchy);
-            Assert.Equal("ShowList", button.Find("Text").GetComponent<TMP_Text>().text);
+            Assert.Equal("ShowList", Label(button));
             Assert.Equal(new Vector2(200, 100), button.sizeDelta);
             Assert.Equal(new Vector2(0.5f, 0), button.pivot);
             Assert.Equal(new Vector3(0, 150, 0), button.localPosition);

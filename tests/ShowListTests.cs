@@ -1,5 +1,4 @@
 using System.Linq;
-using ModApplyToggle;
 using PPD;
 using TMPro;
 using UnityEngine;
@@ -17,16 +16,6 @@ namespace ModShowThemeList.Tests
         {
             this.fixture = fixture;
         }
-
-        static GameObject OpenWithShowList()
-        {
-            GameScene.Load("Apple", "Banana", "Cherry");
-            ToggleUI.isApply = true;
-            Open();
-            return Title.Find("Mod_ShowList_Button").gameObject;
-        }
-
-        static string Label(Transform entry) => entry.Find("Text").GetComponent<TMP_Text>().text;
 
         [Fact]
         public void ShowListShowsThisRoundsThemesInACopyOfTheVoteList()
