@@ -153,16 +153,16 @@ namespace ModShowThemeList
             // localPosition is written last and overrides the anchoredPosition set just before it.
             if (rectTransFormInfo != null)
             {
-                RectTransform rotMyButtonRt = addButton.GetComponent<RectTransform>();
-                if (rotMyButtonRt == null)
+                RectTransform addButtonRt = addButton.GetComponent<RectTransform>();
+                if (addButtonRt == null)
                 {
-                    rotMyButtonRt = addButton.AddComponent<RectTransform>();
+                    addButtonRt = addButton.AddComponent<RectTransform>();
                 }
-                rotMyButtonRt.anchoredPosition = rectTransFormInfo.Value.anchoredPosition;
-                rotMyButtonRt.sizeDelta = rectTransFormInfo.Value.sizeDelta;
-                rotMyButtonRt.pivot = rectTransFormInfo.Value.pivot;
-                rotMyButtonRt.localScale = rectTransFormInfo.Value.localScale;
-                rotMyButtonRt.localPosition = rectTransFormInfo.Value.localPosition;
+                addButtonRt.anchoredPosition = rectTransFormInfo.Value.anchoredPosition;
+                addButtonRt.sizeDelta = rectTransFormInfo.Value.sizeDelta;
+                addButtonRt.pivot = rectTransFormInfo.Value.pivot;
+                addButtonRt.localScale = rectTransFormInfo.Value.localScale;
+                addButtonRt.localPosition = rectTransFormInfo.Value.localPosition;
             }
 
             return addButton;

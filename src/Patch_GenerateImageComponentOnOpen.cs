@@ -142,8 +142,8 @@ namespace ModShowThemeList
                 new70_ConfirmVote_NewObj = UnityEngine.Object.Instantiate(confirmvoteComp.gameObject);
                 new70_ConfirmVote_NewObj.name = "Mod_70_ConfirmVote_New";
                 new70_ConfirmVote_NewObj.SetActive(false);
-                ConfirmVoteComponent confirmvoteComp_positive = new70_ConfirmVote_NewObj.GetComponent<ConfirmVoteComponent>();
-                var wordUIContentList = confirmvoteComp_positive.wordUIContents;
+                ConfirmVoteComponent newConfirmVoteComp = new70_ConfirmVote_NewObj.GetComponent<ConfirmVoteComponent>();
+                var wordUIContentList = newConfirmVoteComp.wordUIContents;
                 ThemesMasterData.ThemeData themedata = PPD.SingletonMonoBehaviour<GamePlaySceneManager>.Inst.SyncTheme;
 
                 // Fills at most min(entries, themes) entries; with 18 entries and 5 themes only
@@ -194,8 +194,8 @@ namespace ModShowThemeList
                 backListButton.GetComponent<PPD.PPButton>().onClick.AddListener(DelegateSupport.ConvertDelegate<UnityAction>((Action)onClickButtonWrapperTrue));
 
                 // 17番の要素を（ConfirmVote_16_TextDummy）を取得して削除 
-                int siblingIndex = confirmvoteComp_positive.wordUIContents[17].transform.GetSiblingIndex();
-                UnityEngine.Object.Destroy(confirmvoteComp_positive.wordUIContents[17]);
+                int siblingIndex = newConfirmVoteComp.wordUIContents[17].transform.GetSiblingIndex();
+                UnityEngine.Object.Destroy(newConfirmVoteComp.wordUIContents[17]);
 
                 Transform wordListUIConentObj = FindDeepChild(wordListTrForm, "WordListUIConent (17)");
 
