@@ -67,7 +67,7 @@ namespace ModShowThemeList
                         return;
                     }
                     //ボタンのイベントを設定
-                    showListButton.GetComponent<PPD.PPButton>().onClick.AddListener(DelegateSupport.ConvertDelegate<UnityAction>((Action)onClickButtonWrapperFalse));
+                    showListButton.GetComponent<PPD.PPButton>().onClick.AddListener(DelegateSupport.ConvertDelegate<UnityAction>((Action)onClickShowListButton));
                 }
                 showListButton.SetActive(true);
             }
@@ -78,12 +78,12 @@ namespace ModShowThemeList
         }
 
         /// <summary>
-        /// onShowList true is the Back path and hides the overlay; false is the ShowList path and
+        /// isBack true is the Back path and hides the overlay; false is the ShowList path and
         /// builds a fresh overlay.
         /// </summary>
-        private static void onClickButton(bool onShowList = false)
+        private static void onClickButton(bool isBack = false)
         {
-            if (onShowList)
+            if (isBack)
             {
                 if (wordListTrForm != null)
                 {
@@ -191,7 +191,7 @@ namespace ModShowThemeList
                 // Back is parented to null here and moved under WordListTr further down, keeping
                 // its local layout.
                 backListButton = CopyAndCreateButton.GetAddButton(ResetButtonName, "Back", addButtonRTransInfo, null, false);
-                backListButton.GetComponent<PPD.PPButton>().onClick.AddListener(DelegateSupport.ConvertDelegate<UnityAction>((Action)onClickButtonWrapperTrue));
+                backListButton.GetComponent<PPD.PPButton>().onClick.AddListener(DelegateSupport.ConvertDelegate<UnityAction>((Action)onClickBackButton));
 
                 // 17番の要素を（ConfirmVote_16_TextDummy）を取得して削除 
                 int siblingIndex = newConfirmVoteComp.wordUIContents[17].transform.GetSiblingIndex();
@@ -221,9 +221,9 @@ namespace ModShowThemeList
             }
         }
 
-        private static void onClickButtonWrapperFalse() => onClickButton();
+        private static void onClickShowListButton() => onClickButton();
 
-        private static void onClickButtonWrapperTrue() => onClickButton(true);
+        private static void onClickBackButton() => onClickButton(true);
 
         /// <summary>
         /// Depth-first and pre-order: a matching child is returned before its siblings' subtrees
