@@ -170,16 +170,15 @@ namespace ModShowThemeList
         }
 
         /// <summary>
-        /// Only children are checked, never root itself; indent and addCommnet are carried down the
+        /// Only children are checked, never root itself; indent and addComment are carried down the
         /// recursion but never read.
         /// </summary>
-        public static void SetGameObjectTextInHierarchy(GameObject root, int indent = 0, string text = "",string addCommnet ="")
+        public static void SetGameObjectTextInHierarchy(GameObject root, int indent = 0, string text = "",string addComment ="")
         {
             if (root == null) return;
 
             // インデントを作成
             string indentString = new string(' ', indent * 2);
-            bool isDone = false;
 
             // 子オブジェクトを再帰的に探索
             for (int i = 0; i < root.transform.GetChildCount(); i++)
