@@ -73,7 +73,11 @@ namespace ModShowThemeList
             }
             else
             {
-                showListButton?.SetActive(false);
+                // Unity's null check, as a scene change may have destroyed the cached button.
+                if (showListButton != null)
+                {
+                    showListButton.SetActive(false);
+                }
             }
         }
 

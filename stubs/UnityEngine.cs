@@ -132,7 +132,8 @@ namespace UnityEngine
 
         public Transform transform => (Transform)components[0];
 
-        public void SetActive(bool value) => active = value;
+        // As in Unity, a destroyed GameObject can no longer be used: it throws.
+        public void SetActive(bool value) => active = destroyed ? throw new NullReferenceException($"{name} was destroyed") : value;
 
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
 

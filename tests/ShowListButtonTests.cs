@@ -49,6 +49,10 @@ namespace ModShowThemeList.Tests
             ToggleUI.isApply = false;
             Open();
             Assert.False(button.gameObject.active);
+
+            GameScene.Load("Apple");
+            Open();
+            Assert.Equal(0, Title.childCount);
         }
 
         [Fact]
