@@ -295,8 +295,8 @@ namespace ModShowThemeList
 
                 foreach (var offset in offsets)
                 {
-                    // Copies are siblings of obj, not children, so the child loop below, which
-                    // reads childCount beforehand, does not visit them.
+                    // Copies are siblings of obj, not children; the parent's loop walks the
+                    // children it listed before any copy was made, so it does not visit them.
                     GameObject outlineObject = UnityEngine.Object.Instantiate(obj, obj.transform.parent);
                     outlineObject.name = $"{obj.name}_Outline_{offset}";
                     outlineObject.transform.SetSiblingIndex(obj.transform.GetSiblingIndex());
@@ -321,10 +321,12 @@ namespace ModShowThemeList
 
             Transform parentTransform = obj.transform;
             int childCount = parentTransform.childCount;
+            // Listed first, as outlining a child adds siblings before it and moves it last.
+            Transform[] children = Enumerable.Range(0, childCount).Select(parentTransform.GetChild).ToArray();
 
             for (int i = 0; i < childCount; i++)
             {
-                Transform child = parentTransform.GetChild(i);
+                Transform child = children[i];
                 if (child != null)
                 {
                     SetTxtColorRecursively(child.gameObject);

@@ -43,6 +43,18 @@ namespace ModShowThemeList.Tests
             Assert.Equal(new[] { "- Root,True, ", "  - Child,False, ", "    - Leaf,True, Hi" },
                 log.Split(Environment.NewLine, StringSplitOptions.RemoveEmptyEntries).Select(line => line.Substring(line.IndexOf("] ") + 2)));
 
+            var pair = new GameObject("Pair");
+            foreach (string name in new[] { "First", "Second" })
+            {
+                var text = new GameObject(name);
+                text.transform.SetParent(pair.transform, false);
+                text.AddComponent<TextMeshProUGUI>();
+            }
+            Patch_GenerateImageComponentOnOpen.SetTxtColorRecursively(pair);
+            Assert.Equal(new[] { "First", "Second" }, new[] { pair.transform.GetChild(8).name, pair.transform.GetChild(9).name });
+            Assert.All(pair.GetComponentsInChildren<TMP_Text>(true), text =>
+                Assert.Equal(text.name.Contains("_Outline_") ? new Color(0, 0, 0, 0.7f) : new Color(1, 1, 0.8f, 1), text.color));
+
             GameObject copy = CopyAndCreateButton.GetAddButton("Common_Button_Reset Variant");
             Assert.Matches("^Mod_[0-9]{6}_Button$", copy.name);
         }
