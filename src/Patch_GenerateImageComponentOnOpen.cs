@@ -142,7 +142,12 @@ namespace ModShowThemeList
 
 
                 // The copy is made from the game's own confirm-vote object, so the original stays
-                // untouched and its word entries can be filled with this round's themes.
+                // untouched and its word entries can be filled with this round's themes. The last
+                // click's copies go first; its Back sits under its WordListTr.
+                if (wordListTrForm != null)
+                    UnityEngine.Object.Destroy(wordListTrForm.gameObject);
+                if (new70_ConfirmVote_NewObj != null)
+                    UnityEngine.Object.Destroy(new70_ConfirmVote_NewObj);
                 new70_ConfirmVote_NewObj = UnityEngine.Object.Instantiate(confirmvoteComp.gameObject);
                 new70_ConfirmVote_NewObj.name = "Mod_70_ConfirmVote_New";
                 new70_ConfirmVote_NewObj.SetActive(false);
@@ -169,8 +174,7 @@ namespace ModShowThemeList
 
                 // WordListTr を再帰的に検索して取得
                 Plugin.Log.LogInfo("Get WordListTr");
-                // Each ShowList click makes another copy and overwrites this field, so only the
-                // newest WordListTr is hidden by Back.
+                // Each ShowList click makes a new copy and overwrites this field; Back hides it.
                 wordListTrForm = FindDeepChild(new70_ConfirmVote_NewObj.transform, "WordListTr");
 
                 if (wordListTrForm == null)
